@@ -106,7 +106,7 @@ namespace ArBookApp
                     }
                     else if (tempint == 3)
                     {
-                        int[] _bookArray = { 4, 3, 10, 5, 1, 11, 6, 9, 2, 3, 7, 8, 13, 14 };
+                        int[] _bookArray = { 4, 3, 10, 5, 1, 11, 6, 9, 2, 12, 7, 8, 13, 14 };
                         for (int i = 0; i < _bookArray.Length; i++)
                         {
                             Prefrences.SetBookStatus(_bookArray[i]);

@@ -45,7 +45,7 @@ namespace ArBookApp
         }
         public void OnPopUPclick()
         {
-            UIManager.Instance._BookStore.Show();       
+            UIManager.Instance.ChangeUIView(UIManager.Instance._BookStore);
         }
 
         public void OnPopUPclickOUT()
