@@ -142,6 +142,23 @@ public class AppScene
     {
         var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         int frames = 1;
+        try
+        {
+            Command(words, ref frames);
+        }
+        catch (FormatException)
+        {
+            Console.WriteLine(Usage);
+        }
+        for (int i = 0; i < frames; i++)
+            Engine.Frame();
+        return Screen();
+    }
+
+    const string Usage = "commands: tap NAME, key escape, drag DX DY, pinch D, wait SECONDS, menu ITEM, show";
+
+    void Command(string[] words, ref int frames)
+    {
         switch (words.FirstOrDefault())
         {
             case "tap" when words.Length == 2:
@@ -166,12 +183,9 @@ public class AppScene
             case "show":
                 break;
             default:
-                Console.WriteLine("commands: tap NAME, key escape, drag DX DY, pinch D, wait SECONDS, menu ITEM, show");
+                Console.WriteLine(Usage);
                 break;
         }
-        for (int i = 0; i < frames; i++)
-            Engine.Frame();
-        return Screen();
     }
 
     static float Number(string word) => float.Parse(word, System.Globalization.CultureInfo.InvariantCulture);
