@@ -8,6 +8,15 @@ using Xunit;
 // The rules, branches and error paths that the jobs rest on.
 public class RuleTests : SceneTest
 {
+    // A new folder holding copies of these book files, to download them through file://.
+    static string BookFolder(params string[] books)
+    {
+        var folder = Directory.CreateTempSubdirectory().FullName;
+        foreach (var book in books)
+            File.Copy(Path.Combine(Application.streamingAssetsPath, book), Path.Combine(folder, book));
+        return folder;
+    }
+
     [Fact]
     public void OnlyBookSixIsFreeAndTheLanguageDefaultsToHindi()
     {
@@ -61,8 +70,7 @@ public class RuleTests : SceneTest
     [Fact]
     public void ADownloadFillsTheProgressAndIsCachedUntilAsda()
     {
-        var folder = Directory.CreateTempSubdirectory().FullName;
-        File.Copy(Path.Combine(Application.streamingAssetsPath, "book6"), Path.Combine(folder, "book6"));
+        var folder = BookFolder("book6");
         var scene = Launch(new Uri(folder + "/").AbsoluteUri);
         Assert.Contains("LoadingPanel 0.46", Run(scene, "tap Start", "tap Book6"));
         Assert.StartsWith("[InBook] Object1(ElephantPicture)", scene.Do("wait 1"));
@@ -79,10 +87,7 @@ public class RuleTests : SceneTest
     [Fact]
     public void ADownloadInTheBookFillsItsOwnProgressAndReplacesTheBook()
     {
-        var folder = Directory.CreateTempSubdirectory().FullName;
-        File.Copy(Path.Combine(Application.streamingAssetsPath, "book3"), Path.Combine(folder, "book3"));
-        File.Copy(Path.Combine(Application.streamingAssetsPath, "book6"), Path.Combine(folder, "book6"));
-        var scene = Launch(new Uri(folder + "/").AbsoluteUri);
+        var scene = Launch(new Uri(BookFolder("book3", "book6") + "/").AbsoluteUri);
         Prefrences.SetBookStatus(3);
         Assert.Contains("| Loading 0.77", Run(scene, "tap Start", "tap Book6", "wait 1", "tap Book3"));
         Assert.StartsWith("[InBook] Object1(MangoPicture) Object2(BananaPicture) | picture none |", scene.Do("wait 1"));
@@ -91,9 +96,7 @@ public class RuleTests : SceneTest
     [Fact]
     public void TheBackKeyStopsADownloadOnTheList()
     {
-        var folder = Directory.CreateTempSubdirectory().FullName;
-        File.Copy(Path.Combine(Application.streamingAssetsPath, "book6"), Path.Combine(folder, "book6"));
-        var scene = Launch(new Uri(folder + "/").AbsoluteUri, "tap Start", "tap Book6", "key escape");
+        var scene = Launch(new Uri(BookFolder("book6") + "/").AbsoluteUri, "tap Start", "tap Book6", "key escape");
         Assert.StartsWith("[MainMenu] Start\ncamera background off\nmodel none", scene.Do("wait 1"));
     }
 
