@@ -165,7 +165,11 @@ public class AppScene
                 Tap(words[1]);
                 break;
             case "key" when words.Length == 2 && words[1] == "escape":
+                // A press holds the key down for two frames.
                 Input.keys.Add(KeyCode.Escape);
+                Engine.Frame();
+                Engine.Frame();
+                Input.keys.Clear();
                 break;
             case "drag" when words.Length == 3:
                 Touch(new Vector2(Number(words[1]), Number(words[2])));

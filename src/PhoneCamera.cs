@@ -54,4 +54,10 @@ public class PhoneCamera : MonoBehaviour
         int Orient = -backCamera.videoRotationAngle;
         Background.rectTransform.localEulerAngles = new Vector3(0, 0, Orient);
     }
+
+    void OnDestroy()
+    {
+        if (backCamera != null)
+            backCamera.Stop();
+    }
 }

@@ -169,7 +169,13 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static int DOKill(this Component target) => tweens.RemoveAll(tween => tween.target == target);
+        // With complete, a tween that ends is first put at its end.
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            foreach (var tween in tweens.Where(tween => complete && tween.target == target && tween.loops > 0))
+                tween.Goto(tween.duration * tween.loops);
+            return tweens.RemoveAll(tween => tween.target == target);
+        }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) =>
             new Tweener(target, () => target.position, v => target.position = v, endValue, duration);

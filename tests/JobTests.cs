@@ -62,6 +62,8 @@ public class JobTests : SceneTest
         Assert.True(scene.InBook._HindiTog.isOn && scene.InBook._EnglishTog.interactable);
         Assert.Contains("clip ElephantHindi", scene.Do("wait 1"));
         Assert.Equal(24, ParentTurn(scene), 2);
+        Run(scene, "key escape", "tap Book6");
+        Assert.StartsWith("[InBook]", scene.Do("show"));
     }
 
     [Fact]
@@ -111,6 +113,10 @@ public class JobTests : SceneTest
         // -40 from the drag; the slow turn stopped for it and went on for one frame after.
         Assert.Equal((before - 40 + 2.4f + 360) % 360, ParentTurn(scene), 2);
         Assert.Contains("scale (0.97, 0.97, 0.97)\nclip", scene.Do("pinch -60"));
+        // After the pinch, one slow turn: 24 degrees a second.
+        float turned = ParentTurn(scene);
+        scene.Do("wait 1");
+        Assert.Equal((turned + 24) % 360, ParentTurn(scene), 2);
     }
 
     [Fact]

@@ -81,7 +81,7 @@ public class RuleTests : SceneTest
         scene.Do("key escape");
         scene.Do("menu Asda");
         scene.Do("tap Book6");
-        Assert.StartsWith("[BookList] Book1..Book14 Store | LoadingPanel 0\n", scene.Do("wait 1"));
+        Assert.StartsWith("[BookList] Book1..Book14 Store\n", scene.Do("wait 1"));
     }
 
     [Fact]

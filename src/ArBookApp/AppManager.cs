@@ -30,7 +30,7 @@ namespace ArBookApp
         // Update is called once per frame
         void Update()
         {
-            if (Input.GetKey(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 // Exit
                 if (_UiManager._currentView == _UiManager._MainMenu)

@@ -42,11 +42,11 @@ namespace ArBookApp
             }
             if (Prefrences._LanguagePref == LangType.English)
             {
-                AppManager.Instance._AudioManager._ClipCorutine = StartCoroutine(AppManager.Instance._AudioManager.PlayClipDelay(_currentModelObject._ClipToBePlayedEnglish));
+                AppManager.Instance._AudioManager._ClipCorutine = AppManager.Instance._AudioManager.StartCoroutine(AppManager.Instance._AudioManager.PlayClipDelay(_currentModelObject._ClipToBePlayedEnglish));
             }
             else
             {
-                AppManager.Instance._AudioManager._ClipCorutine = StartCoroutine(AppManager.Instance._AudioManager.PlayClipDelay(_currentModelObject._ClipToBePlayedHindi));
+                AppManager.Instance._AudioManager._ClipCorutine = AppManager.Instance._AudioManager.StartCoroutine(AppManager.Instance._AudioManager.PlayClipDelay(_currentModelObject._ClipToBePlayedHindi));
             }
         }
 

@@ -57,6 +57,7 @@ namespace ArBookApp
                     _tempview.DisableLoading();
                     AppManager.Instance._BookManager.Load3dModel(AppManager.Instance._BookManager._currentBook.ObjectsPerBook[0].ObjectId);
                 }
+                _tempBundle.Unload(false);
             }
             else
             {
@@ -110,6 +111,15 @@ namespace ArBookApp
                     }
                     _tempBundle.Unload(false);
                 }
+                else if (InBookView)
+                {
+                    _tempview.DisableLoading();
+                }
+                else
+                {
+                    _temp.LoadingPanel.SetActive(false);
+                }
+                _www.Dispose();
             }
 
             yield return null;

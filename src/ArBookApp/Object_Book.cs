@@ -56,13 +56,14 @@ namespace ArBookApp
                 float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
                 gameObject.transform.localScale -= Vector3.one * perspectiveZoomSpeed * deltaMagnitudeDiff * Time.deltaTime;
                 transform.localScale = new Vector3(Mathf.Clamp(transform.localScale.x, 0.5f, 1.5f),
-                    Mathf.Clamp(transform.localScale.y, 0.5f, 1.5f), Mathf.Clamp(transform.localScale.y, 0.5f, 1.5f));
+                    Mathf.Clamp(transform.localScale.y, 0.5f, 1.5f), Mathf.Clamp(transform.localScale.z, 0.5f, 1.5f));
             }
             #endregion
         }
 
         public void StartRotating()
         {
+            StopRotating();
             transform.DORotate(Vector3.up * 360, 15, RotateMode.WorldAxisAdd).SetLoops(-1,LoopType.Incremental).SetEase(Ease.Linear);
         }
         public void StopRotating()

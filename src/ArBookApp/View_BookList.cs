@@ -45,6 +45,7 @@ namespace ArBookApp
         }
         public void OnPopUPclick()
         {
+            PopUP.SetActive(false);
             UIManager.Instance.ChangeUIView(UIManager.Instance._BookStore);
         }
 

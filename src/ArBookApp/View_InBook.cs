@@ -105,10 +105,12 @@ namespace ArBookApp
         public void OnSideMenuButtonClicked()
         {
             // Killing a running slide first lets a quick second tap reverse the menu from where it
-            // is instead of stacking tweens.
+            // is instead of stacking tweens; the list's resize is completed, so that the new width
+            // below starts from a whole one.
             if (DOTween.IsTweening(SideMenu))
             {
                 SideMenu.DOKill();
+                _ObjectsDisplayScroll.GetComponent<RectTransform>().DOKill(true);
             }
             if (IsOpen)
             {
@@ -118,9 +120,6 @@ namespace ArBookApp
                 // 230, so open and close cancel out.
                 SideMenu.DOAnchorPosX(-230f, .5f);
                 _ObjectsDisplayScroll.GetComponent<RectTransform>().DOAnchorPosX(0, .5f);
-                // The new width is computed from the current sizeDelta, so if a resize is still
-                // running when the tweens are killed the scroll ends up off by the unfinished
-                // part.
                 _ObjectsDisplayScroll.GetComponent<RectTransform>().DOSizeDelta(new Vector2(_ObjectsDisplayScroll.GetComponent<RectTransform>().sizeDelta.x + 230f, _ObjectsDisplayScroll.GetComponent<RectTransform>().sizeDelta.y), .5f);
 
             }
