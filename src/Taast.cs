@@ -27,7 +27,7 @@ public class Taast : MonoBehaviour
     }
     [ExecuteInEditMode]
     [ContextMenu("TEst")]
-    public void LoadSprites()
+    public void CopyModelTransforms()
     {
         for (int i = 0; i < _book.ObjectsPerBook.Count; i++)
         {

@@ -24,7 +24,7 @@ namespace ArBookApp
             _ModelParent.rotation = Quaternion.identity;
             _ModelParent.localScale = Vector3.one;
 
-            BookObject _currentModelObject = _currentBook.ObjectsPerBook.Find(Modelwith => (Modelwith.ObjectId == ModelId));
+            BookObject _currentModelObject = _currentBook.ObjectsPerBook.Find(bookObject => bookObject.ObjectId == ModelId);
             GameObject _localModel = _currentModelObject._3DModel;
 
             _localModel = Instantiate(_localModel, _currentModelObject.ModelPosition, Quaternion.Euler(_currentModelObject.InitialModelRotation), _ModelParent);

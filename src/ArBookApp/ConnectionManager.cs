@@ -25,14 +25,14 @@ namespace ArBookApp
         {
             if (IsLocal)
             {
-                AssetBundleCreateRequest _temp = AssetBundle.LoadFromFileAsync(Path.Combine(Application.streamingAssetsPath, "book" + bookId));
-                yield return _temp;
+                AssetBundleCreateRequest _bundleRequest = AssetBundle.LoadFromFileAsync(Path.Combine(Application.streamingAssetsPath, "book" + bookId));
+                yield return _bundleRequest;
                 if (InBookView)
                 {
                     AppManager.Instance._BookManager.UnloadBook();
                 }
-                AssetBundle _tempBundle = _temp.assetBundle;
-                AssetBundleRequest _loadAsset = _tempBundle.LoadAssetAsync<Book>("book" + bookId);
+                AssetBundle _bundle = _bundleRequest.assetBundle;
+                AssetBundleRequest _loadAsset = _bundle.LoadAssetAsync<Book>("book" + bookId);
                 yield return _loadAsset;
                 Book _BookToLoad = _loadAsset.asset as Book;
 
@@ -44,36 +44,36 @@ namespace ArBookApp
                 }
                 else 
                 {
-                    View_InBook _tempview = (View_InBook)UIManager.Instance._InBook;
-                    _tempview.ClearObjectScroll();
-                    _tempview.LoadBookObjectScroll(AppManager.Instance._BookManager._currentBook);
-                    _tempview.OnBookLoadedSetToggleStatus();
+                    View_InBook _InBook = (View_InBook)UIManager.Instance._InBook;
+                    _InBook.ClearObjectScroll();
+                    _InBook.LoadBookObjectScroll(AppManager.Instance._BookManager._currentBook);
+                    _InBook.OnBookLoadedSetToggleStatus();
 
                     if (AppManager.Instance._BookManager._currentBook._bookType == BookType.ModelWithImage)
-                        _tempview.ImageToDisplay.enabled = true;
+                        _InBook.ImageToDisplay.enabled = true;
                     else
-                        _tempview.ImageToDisplay.enabled = false;
+                        _InBook.ImageToDisplay.enabled = false;
 
-                    _tempview.DisableLoading();
+                    _InBook.DisableLoading();
                     AppManager.Instance._BookManager.Load3dModel(AppManager.Instance._BookManager._currentBook.ObjectsPerBook[0].ObjectId);
                 }
-                _tempBundle.Unload(false);
+                _bundle.Unload(false);
             }
             else
             {
-                View_BookList _temp = (View_BookList)UIManager.Instance._BookList;
-                View_InBook _tempview = (View_InBook)UIManager.Instance._InBook;
+                View_BookList _bookList = (View_BookList)UIManager.Instance._BookList;
+                View_InBook _InBook = (View_InBook)UIManager.Instance._InBook;
                 WWW _www = WWW.LoadFromCacheOrDownload(AessetBundleURL[bookId - 1], bookId);
 
                 while (!_www.isDone)
                 {
                     if (InBookView)
                     {
-                        _tempview.SetProgress(_www.progress);
+                        _InBook.SetProgress(_www.progress);
                     }
                     else
                     {
-                        _temp.SetProgress(_www.progress);
+                        _bookList.SetProgress(_www.progress);
                     }
                     yield return null;
                 }
@@ -84,8 +84,8 @@ namespace ArBookApp
                     {
                         AppManager.Instance._BookManager.UnloadBook();
                     }
-                    AssetBundle _tempBundle = _www.assetBundle;
-                    AssetBundleRequest _loadAsset = _tempBundle.LoadAssetAsync<Book>("Book" + bookId);
+                    AssetBundle _bundle = _www.assetBundle;
+                    AssetBundleRequest _loadAsset = _bundle.LoadAssetAsync<Book>("Book" + bookId);
                     yield return _loadAsset;
                     Book _BookToLoad = _loadAsset.asset as Book;
 
@@ -96,28 +96,28 @@ namespace ArBookApp
                     }
                     else
                     {
-                        _tempview.ClearObjectScroll();
-                        _tempview.LoadBookObjectScroll(AppManager.Instance._BookManager._currentBook);
-                        _tempview.OnBookLoadedSetToggleStatus();
+                        _InBook.ClearObjectScroll();
+                        _InBook.LoadBookObjectScroll(AppManager.Instance._BookManager._currentBook);
+                        _InBook.OnBookLoadedSetToggleStatus();
 
                         if (AppManager.Instance._BookManager._currentBook._bookType == BookType.ModelWithImage)
-                            _tempview.ImageToDisplay.enabled = true;
+                            _InBook.ImageToDisplay.enabled = true;
                         else
-                            _tempview.ImageToDisplay.enabled = false;
+                            _InBook.ImageToDisplay.enabled = false;
 
-                        _tempview.DisableLoading();
+                        _InBook.DisableLoading();
 
                         AppManager.Instance._BookManager.Load3dModel(AppManager.Instance._BookManager._currentBook.ObjectsPerBook[0].ObjectId);
                     }
-                    _tempBundle.Unload(false);
+                    _bundle.Unload(false);
                 }
                 else if (InBookView)
                 {
-                    _tempview.DisableLoading();
+                    _InBook.DisableLoading();
                 }
                 else
                 {
-                    _temp.LoadingPanel.SetActive(false);
+                    _bookList.LoadingPanel.SetActive(false);
                 }
                 _www.Dispose();
             }

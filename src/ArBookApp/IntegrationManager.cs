@@ -5,7 +5,7 @@ namespace ArBookApp
 {
     public class IntegrationManager : MonoBehaviour
     {
-        int bannerId1;
+        int bannerId;
         bool IsBannerCreated = false;
         void Awake()
         {
@@ -56,18 +56,18 @@ namespace ArBookApp
             {
                 //You need to initialize plugin first.
                 UM_AdManager.Init();
-                bannerId1 = UM_AdManager.CreateAdBanner(TextAnchor.UpperCenter, GADBannerSize.SMART_BANNER);
+                bannerId = UM_AdManager.CreateAdBanner(TextAnchor.UpperCenter, GADBannerSize.SMART_BANNER);
                 IsBannerCreated = true;
             }
         }
 
         public void ShowBanner()
         {
-            UM_AdManager.ShowBanner(bannerId1);
+            UM_AdManager.ShowBanner(bannerId);
         }
         public void HideBanner()
         {
-            UM_AdManager.HideBanner(bannerId1);
+            UM_AdManager.HideBanner(bannerId);
         }
 
 

@@ -6,7 +6,7 @@ namespace ArBookApp
     {
         public int ObjectID;
 
-        public void StupId(int id)
+        public void SetupId(int id)
         {
             ObjectID = id;
         }

@@ -92,7 +92,7 @@ namespace ArBookApp
                 scrollItem.GetComponent<Button>().image = scrollItem.GetComponent<Image>();
 
                 scrollItem.AddComponent<ObjectButton>();
-                scrollItem.GetComponent<ObjectButton>().StupId(_loadedBook.ObjectsPerBook[i].ObjectId);
+                scrollItem.GetComponent<ObjectButton>().SetupId(_loadedBook.ObjectsPerBook[i].ObjectId);
 
                 // Assigning a fresh event replaces any listener already on onClick, so each button
                 // calls only its own ObjectButton.
