@@ -45,7 +45,7 @@ public class PhoneCamera : MonoBehaviour
     {
         if (!CamAvailable)
             return;
-        float ratio = (float)backCamera.width / (float)(backCamera.height);
+        float ratio = (float)backCamera.width / backCamera.height;
         fit.aspectRatio = ratio;
 
         float scaleY = backCamera.videoVerticallyMirrored ? -1f : 1f;

@@ -15,7 +15,7 @@ namespace ArBookApp
         public void HideCameraBg()
         {
             BG.SetActive(false);
-            GetComponent<PhoneCamera>().enabled = false; ;
+            GetComponent<PhoneCamera>().enabled = false;
         }
     }
 }

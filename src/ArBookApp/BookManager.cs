@@ -25,11 +25,9 @@ namespace ArBookApp
             _ModelParent.localScale = Vector3.one;
 
             BookObject _currentModelObject = _currentBook.ObjectsPerBook.Find(bookObject => bookObject.ObjectId == ModelId);
-            GameObject _localModel = _currentModelObject._3DModel;
-
-            _localModel = Instantiate(_localModel, _currentModelObject.ModelPosition, Quaternion.Euler(_currentModelObject.InitialModelRotation), _ModelParent);
+            GameObject _localModel = Instantiate(_currentModelObject._3DModel, _currentModelObject.ModelPosition, Quaternion.Euler(_currentModelObject.InitialModelRotation), _ModelParent);
             _localModel.transform.localScale = _currentModelObject.ModelScale;
-            _localModel.transform.localPosition = new Vector3(_currentModelObject.ModelPosition.x, _currentModelObject.ModelPosition.y, _currentModelObject.ModelPosition.z);
+            _localModel.transform.localPosition = _currentModelObject.ModelPosition;
             _localModel.transform.rotation = Quaternion.Euler(_currentModelObject.InitialModelRotation);
             _currentmodel = _localModel;
 

@@ -77,18 +77,14 @@ namespace ArBookApp
             {
                 if (result.product.id.Contains("book"))
                 {
-                    string _Temp = System.Text.RegularExpressions.Regex.Match(result.product.id, @"\d+").Value;
-                    int tempint;
-                    int.TryParse(_Temp, out tempint);
-                    Prefrences.SetBookStatus(tempint);
+                    int.TryParse(System.Text.RegularExpressions.Regex.Match(result.product.id, @"\d+").Value, out int bookId);
+                    Prefrences.SetBookStatus(bookId);
                 }
 
                 else
                 {
-                    string _Temp = System.Text.RegularExpressions.Regex.Match(result.product.id, @"\d+").Value; ;
-                    int tempint;
-                    int.TryParse(_Temp, out tempint);
-                    if (tempint == 1)
+                    int.TryParse(System.Text.RegularExpressions.Regex.Match(result.product.id, @"\d+").Value, out int packId);
+                    if (packId == 1)
                     {
                         int[] _bookArray = { 4, 3, 10, 5 };
                         for (int i = 0; i < _bookArray.Length; i++)
@@ -96,7 +92,7 @@ namespace ArBookApp
                             Prefrences.SetBookStatus(_bookArray[i]);
                         }
                     }
-                    else if (tempint == 2)
+                    else if (packId == 2)
                     {
                         int[] _bookArray = { 4, 3, 10, 5, 1, 11, 6, 9 };
                         for (int i = 0; i < _bookArray.Length; i++)
@@ -104,7 +100,7 @@ namespace ArBookApp
                             Prefrences.SetBookStatus(_bookArray[i]);
                         }
                     }
-                    else if (tempint == 3)
+                    else if (packId == 3)
                     {
                         int[] _bookArray = { 4, 3, 10, 5, 1, 11, 6, 9, 2, 12, 7, 8, 13, 14 };
                         for (int i = 0; i < _bookArray.Length; i++)

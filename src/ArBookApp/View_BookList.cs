@@ -14,7 +14,6 @@ namespace ArBookApp
 
         public Coroutine _Download;
 
-        string temp;
         public override void Awake()
         {
             base.Awake();

@@ -230,7 +230,6 @@ namespace ArBookApp
         }
         public void OnScreenShotClicked()
         {
-            string _screenShotPath = "screenshot" + System.DateTime.Now.ToString("yyyyMMddHHmmssffff") + ".jpg";
             UM_Camera.Instance.SaveScreenshotToGallery();
         }
 
