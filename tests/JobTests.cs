@@ -31,11 +31,11 @@ public abstract class SceneTest
     protected static float ParentTurn(AppScene scene) => scene.App._BookManager._ModelParent.rotation.eulerAngles.y;
 }
 
-// One short test for each job of ../shared/JOBS.md.
+// One short test for each job the app does.
 public class JobTests : SceneTest
 {
     [Fact]
-    public void Job01_LaunchShowsTheMainMenuAloneWithTheCameraOffAndBillingConnected()
+    public void LaunchShowsTheMainMenuAloneWithTheCameraOffAndBillingConnected()
     {
         var scene = Launch();
         Assert.StartsWith("[MainMenu] Start\ncamera background off\n", scene.Screen());
@@ -44,7 +44,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job02_StartShowsTheBookListOverTheBackCameraFeed()
+    public void StartShowsTheBookListOverTheBackCameraFeed()
     {
         var screen = Launch().Do("tap Start");
         Assert.StartsWith("[BookList]", screen);
@@ -52,7 +52,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job03_AnOwnedBookOpensWithItsObjectsPictureFirstModelAndClip()
+    public void AnOwnedBookOpensWithItsObjectsPictureFirstModelAndClip()
     {
         var scene = Launch(null, "tap Start", "tap Book6");
         var screen = scene.Do("show");
@@ -67,7 +67,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job04_ABookNotOwnedOffersThePopUpAndTheStore()
+    public void ABookNotOwnedOffersThePopUpAndTheStore()
     {
         var scene = Launch(null, "tap Start", "tap Book3");
         Assert.Contains("PopUP", scene.Screen());
@@ -79,7 +79,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job05_BuyingUnlocksOnlyWhatTheStoreAnswersPaidAndRestoreBringsItBack()
+    public void BuyingUnlocksOnlyWhatTheStoreAnswersPaidAndRestoreBringsItBack()
     {
         var scene = Launch(null, "tap Start", "tap Store", "tap book3");
         Assert.Equal(0, Prefrences.GetBookStatus(3));
@@ -92,7 +92,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job06_AnObjectButtonSwapsTheModelButNotForTheObjectShown()
+    public void AnObjectButtonSwapsTheModelButNotForTheObjectShown()
     {
         var scene = Launch(null, "tap Start", "tap Book6", "show", "tap Object2");
         var screen = scene.Do("wait 1");
@@ -105,7 +105,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job07_ADragTurnsTheModelAndAPinchZoomsIt()
+    public void ADragTurnsTheModelAndAPinchZoomsIt()
     {
         var scene = Launch(null, "tap Start", "tap Book6", "show");
         float before = ParentTurn(scene);
@@ -120,7 +120,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job08_TheSideMenuSlidesAndTheSettingsMenuToggles()
+    public void TheSideMenuSlidesAndTheSettingsMenuToggles()
     {
         var scene = Launch(null, "tap Start", "tap Book6", "show", "tap SideMenu");
         Assert.Contains("SidePanel x 0, list x 115 width 850", scene.Do("wait 0.5"));
@@ -131,7 +131,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job09_TheChosenLanguagePlaysNextAndSetsTheTogglesOfTheNextBook()
+    public void TheChosenLanguagePlaysNextAndSetsTheTogglesOfTheNextBook()
     {
         var scene = Launch(null, "tap Start", "tap Book6", "show", "tap Settings", "tap English", "tap Object2");
         Assert.Contains("clip LionEnglish; banner shown; language English", scene.Do("wait 1"));
@@ -142,7 +142,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job10_AnotherBookOpensInPlaceOrGoesToThePurchase()
+    public void AnotherBookOpensInPlaceOrGoesToThePurchase()
     {
         var scene = Launch();
         Prefrences.SetBookStatus(3);
@@ -154,7 +154,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job11_ScreenshotAndShare()
+    public void ScreenshotAndShare()
     {
         Launch(null, "tap Start", "tap Book6", "show", "tap Screenshot", "tap Share");
         Assert.Contains("Screenshot saved to the gallery", Log.ToString());
@@ -162,7 +162,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job12_TheBackKeyStepsBackFromEachViewAndQuitsFromTheMainMenu()
+    public void TheBackKeyStepsBackFromEachViewAndQuitsFromTheMainMenu()
     {
         var scene = Launch(null, "tap Start", "tap Book6", "wait 1");
         var screen = scene.Do("key escape");
@@ -179,7 +179,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job13_AsdaClearsTheSavedPreferences()
+    public void AsdaClearsTheSavedPreferences()
     {
         var scene = Launch(null, "tap Start", "tap Book6", "show", "tap Settings", "tap English");
         Prefrences.SetBookStatus(3);
@@ -189,7 +189,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job14_TEstCopiesThePlacedTransformsIntoTheBook()
+    public void TEstCopiesThePlacedTransformsIntoTheBook()
     {
         var scene = Launch();
         var tool = new GameObject("Taast").AddComponent<Taast>();
@@ -205,7 +205,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job15_TheTweenSamplesMoveTheirTargets()
+    public void TheTweenSamplesMoveTheirTargets()
     {
         var scene = new AppScene(tweens: true);
         Assert.StartsWith("CubeA: position (-2, 2, 0)", scene.Do("wait 1"));
